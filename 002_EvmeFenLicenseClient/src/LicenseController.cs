@@ -43,13 +43,12 @@ namespace EvmeFen.License.Client
             // last reached.
             result.LastCheckDate = DateTime.Now;
 
-            // A non-success HTTP status also lands here, but Message is then empty, so
-            // errorMessage carries no reason for it.
+            // A non-success HTTP status also lands here; ReasonPhrase then carries its reason.
             if (!objResponse.IsSuccess)
             {
                 result.LicenseState = enumlicenseState.Error;
                 result.ExpiryDate = DateTime.MinValue;
-                result.errorMessage = objResponse.Message;
+                result.errorMessage = objResponse.ReasonPhrase;
 
             }
             else
