@@ -45,11 +45,12 @@ namespace AxCSDEFTLib
 
         public void DoTransaction()
         {
-            bool approved = AmtPurchase + AmtCash > 0;
+            decimal total = AmtPurchase + AmtCash;
+            bool approved = total > 0;
             string code = approved ? "00" : "13";
             string text = approved ? "APPROVED" : "DECLINED: INVALID AMOUNT";
             string receipt = string.Format("{0} {1}\r\nREF {2}\r\nPURCHASE {3:0.00}\r\nCASH OUT {4:0.00}\r\nTOTAL {5:0.00}\r\n{6} {7}",
-                PosProductId, PosVersion, TxnRef, AmtPurchase, AmtCash, AmtPurchase + AmtCash, code, text);
+                PosProductId, PosVersion, TxnRef, AmtPurchase, AmtCash, total, code, text);
 
             BeginInvoke(new Action(() =>
             {
