@@ -45,6 +45,20 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void PurchasesOneAfterAnotherGetTheirOwnReference()
+        {
+            int completed = 0;
+            mEftpos.EftposTransactionCompleteEvent += (s, c, t) => completed++;
+            mEftpos.DoTransaction(12.50m, 0m);
+            PumpUntil(() => completed == 1);
+            System.Threading.Thread.Sleep(5);
+            mEftpos.DoTransaction(7.00m, 0m);
+            PumpUntil(() => completed == 2);
+            string[] refs = mEftpos.ReceiptText.Split(new[] { "REF " }, StringSplitOptions.None);
+            Assert.NotEqual(refs[1].Split('\r')[0], refs[3].Split('\r')[0]);
+        }
+
+        [Fact]
         public void LastTransactionReportsThePurchase()
         {
             string code = null;

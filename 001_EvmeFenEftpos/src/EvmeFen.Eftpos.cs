@@ -84,9 +84,9 @@ namespace EvmeFen.Eftpos
             mPcEftpos.AmtCash = cashOutAmount;  // Cash amount in dollars
             mPcEftpos.EnableTopmost = true;  // show gauge always on topmost
             mPcEftpos.EnableTip = false;  // disable entering a tip amount
-            // The reference has minute resolution: 14:05 on 3 Feb 2024 gives "2402031405", so two
-            // purchases within one minute get the same reference.
-            mPcEftpos.TxnRef = DateTime.Now.ToString("yyMMddHHmm");
+            // The reference has millisecond resolution: 14:05:09.123 on 3 Feb 2024 gives
+            // "240203140509123", so each purchase gets its own reference.
+            mPcEftpos.TxnRef = DateTime.Now.ToString("yyMMddHHmmssfff");
             mPcEftpos.TxnType = "P";  // Purchase
 
             mPcEftpos.DoTransaction();
