@@ -122,7 +122,7 @@ namespace EvmeFen.License.Client
                 // Blocking on .Result can deadlock when called on a UI thread with a
                 // synchronization context.
                 HttpResponseMessage response = httpClient.PostAsync(requestURI,
-                new StringContent(new JavaScriptSerializer().Serialize(request), Encoding.UTF8, "application/json")).Result;
+                new StringContent(serializer.Serialize(request), Encoding.UTF8, "application/json")).Result;
 
                 if (response.IsSuccessStatusCode)
 
