@@ -64,8 +64,8 @@ namespace EvmeFen.License.Client
                 result.Phone = objResponse.Phone;
                 result.WebAddress = objResponse.Website;
 
-                // Server type IDs are offset by one from enumlicenseState, where Error is 0, so
-                // the mapping is explicit rather than a cast.
+                // Server type IDs equal the enumlicenseState values, but the mapping is explicit
+                // rather than a cast, so that any other ID becomes Error.
                 switch (objResponse.LicenseTypeID)
                 {
                     case 1:  // Expired
